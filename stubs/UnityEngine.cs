@@ -51,8 +51,7 @@ public class Object {
 
 	public static implicit operator bool (Object o) => o != null && !o.destroyed;
 
-	public static Object Instantiate (Object original, Vector3 position, Quaternion rotation, Transform parent) {
-		GameObject source = (GameObject) original;
+	public static GameObject Instantiate (GameObject source, Vector3 position, Quaternion rotation, Transform parent) {
 		GameObject copy = new GameObject (source.name + "(Clone)");
 		copy.transform.localScale = source.transform.localScale;
 		copy.transform.position = position;
@@ -63,8 +62,7 @@ public class Object {
 		return copy;
 	}
 
-	public static void Destroy (Object obj) {
-		GameObject go = (GameObject) obj;
+	public static void Destroy (GameObject go) {
 		go.destroyed = true;
 		foreach (Transform child in go.transform)
 			Destroy (child.gameObject);
@@ -75,7 +73,6 @@ public class Object {
 public class GameObject : Object {
 	List<Component> components = new ();
 	public Transform transform;
-	public GameObject gameObject => this;
 	public bool activeSelf { get; private set; } = true;
 
 	public GameObject (string name) {

@@ -65,12 +65,12 @@ public class LiveRockB : MonoBehaviour {
 			KillPhysics ();
 		} else {
 
-		GameObject newSplitGO = Instantiate (SplitRockPrefab, transform.position, transform.rotation, transform) as GameObject;
+		GameObject newSplitGO = Instantiate (SplitRockPrefab, transform.position, transform.rotation, transform);
 
 		RSC.PlayRockSplitSound (B);
 
-		GameObject NewChild1 = newSplitGO.gameObject.transform.GetChild (0).gameObject;
-		GameObject NewChild2 = newSplitGO.gameObject.transform.GetChild (1).gameObject;
+		GameObject NewChild1 = newSplitGO.transform.GetChild (0).gameObject;
+		GameObject NewChild2 = newSplitGO.transform.GetChild (1).gameObject;
 
 		NewChild1.transform.SetParent (RockSpawner.transform, true);
 		NewChild2.transform.SetParent (RockSpawner.transform, true);

@@ -36,7 +36,7 @@ public class RockSpawnControllerB : MonoBehaviour {
 	
 	public void CreateFreshRock()
 	{
-		spawnedBoulder = Instantiate (firstBoulderPrefab, transform.position, transform.rotation, transform) as GameObject;
+		spawnedBoulder = Instantiate (firstBoulderPrefab, transform.position, transform.rotation, transform);
 		CControllerScript.SyncToNewRock (spawnedBoulder); 
 	}
 
