@@ -8,7 +8,7 @@ public class CCSliderControl : MonoBehaviour {
 	Vector3 crushingJawStartPos;
 	Vector3 crushingJawNewPos;
 
-	float B;
+	float size;
 
 	GameObject SliderButton;
 	GameObject ActiveSliderGO;
@@ -35,8 +35,8 @@ public class CCSliderControl : MonoBehaviour {
 
 	public void UpdateBoulderSize(float newSize)
 	{
-		B = newSize;
-		firstBoulder.transform.localScale = new Vector3 (B, B, B);
+		size = newSize;
+		firstBoulder.transform.localScale = new Vector3 (size, size, size);
 	}
 
 	public void UpdateGapSize(float newGap)

@@ -3,7 +3,7 @@ using UnityEngine;
 public class LiveRockB : MonoBehaviour {
 
 	float internalDamage;
-	float B;
+	float size;
 
 	float oldY;
 
@@ -29,13 +29,13 @@ public class LiveRockB : MonoBehaviour {
 		RockSpawnControllerB.physicalShards++;
 
 		oldY = transform.position.y;
-		B = transform.localScale.x;
+		size = transform.localScale.x;
 
 		mc = gameObject.AddComponent<MeshCollider>();
 		mc.convex = true;
 		rb = gameObject.AddComponent<Rigidbody> ();
 		rb.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
-		rb.mass = 5f*B;
+		rb.mass = 5f*size;
 	}
 
 	void FixedUpdate () {
@@ -43,7 +43,7 @@ public class LiveRockB : MonoBehaviour {
 		float newY = transform.position.y;
 
 		if (oldY <= newY) {
-			internalDamage += Time.deltaTime *  RockSpawnControllerB.timeRate * (1/B);
+			internalDamage += Time.deltaTime *  RockSpawnControllerB.timeRate * (1/size);
 			if (internalDamage >= RockSpawnControllerB.rockHardness) {
 				SplitRock ();	}}		
 		else {
@@ -61,13 +61,13 @@ public class LiveRockB : MonoBehaviour {
 	}
 
 	void SpawnSplitRock()
-	{if (B < .17f) {
+	{if (size < .17f) {
 			KillPhysics ();
 		} else {
 
 		GameObject newSplitGO = Instantiate (SplitRockPrefab, transform.position, transform.rotation, transform);
 
-		RSC.PlayRockSplitSound (B);
+		RSC.PlayRockSplitSound (size);
 
 		GameObject NewChild1 = newSplitGO.transform.GetChild (0).gameObject;
 		GameObject NewChild2 = newSplitGO.transform.GetChild (1).gameObject;
@@ -75,7 +75,7 @@ public class LiveRockB : MonoBehaviour {
 		NewChild1.transform.SetParent (RockSpawner.transform, true);
 		NewChild2.transform.SetParent (RockSpawner.transform, true);
 
-		Vector3 newSize = new Vector3 (B, B, B) / 1.4f;
+		Vector3 newSize = new Vector3 (size, size, size) / 1.4f;
 		NewChild1.transform.localScale = newSize;
 		NewChild2.transform.localScale = newSize;
 
