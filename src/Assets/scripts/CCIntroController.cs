@@ -21,8 +21,8 @@ public class CCIntroController : MonoBehaviour {
 	void Start () {
 		source = GetComponent<AudioSource>();
 		FizzingLight = SceneLights [0];
-		singleFXRoutineIE = IntroSequence ();
-		MainRoutine = StartCoroutine (singleFXRoutineIE);
+		introRoutineIE = IntroSequence ();
+		MainRoutine = StartCoroutine (introRoutineIE);
 	
 	}
 
@@ -58,7 +58,7 @@ public class CCIntroController : MonoBehaviour {
 	}
 
 
-	IEnumerator singleFXRoutineIE;
+	IEnumerator introRoutineIE;
 	IEnumerator pauseRoutineIE;
 	Coroutine MainRoutine, PauseRoutine;
 	private IEnumerator FlickerLight ()
